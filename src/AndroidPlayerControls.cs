@@ -66,8 +66,7 @@ public class AndroidPlayerControls : PlayerControls
     }
 
     /// <summary>
-    /// Same cooldown rules as the keyboard controls, but this version does not update the cooldown
-    /// timer itself.
+    /// Same cooldown rules as the keyboard controls.
     /// </summary>
     private void TriggerAttack()
     {

@@ -86,8 +86,7 @@ public class Kill : MonoBehaviour
         // The object is destroyed at the end of the frame, so the lines after this still run.
         Destroy(gameObject);
 
-        // Adds to the "kill" key; start.cs sets up "kills", a different key, and a missing key
-        // reads as 0.
+        // Adds to the "kill" key; a missing key reads as 0.
         PlayerPrefs.SetInt("kill", PlayerPrefs.GetInt("kill") + 1);
         PlayerPrefs.Save();
         yield return null;

@@ -24,6 +24,7 @@ public abstract class PlayerControls : MonoBehaviour
     {
         // Gates input while moving, but a private Update here does not run when a subclass
         // declares its own Update.
+        movementUtility.UpdateCooldown(); // Run the attack cooldown, as PCPlayerControls.Update does
         if (!movementUtility.IsMoving())
         {
             HandleInput(); // Handle input (cached or standard)

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class start : MonoBehaviour
 {
-    private List<string> keys = new List<string> { "kills", "kills-high", "rooms", "rooms-high" };
+    private List<string> keys = new List<string> { "kill", "kill-high", "rooms", "rooms-high" };
 
     void Start()
     {
