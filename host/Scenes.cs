@@ -88,37 +88,17 @@ public static class Scenes
         // Back to the main menu from credits, and from settings too.
         foreach (var screen in new[] { creditsScreen, settingsScreen })
         {
-            if (touch)
-            {
-                var back = screen.AddComponent<androidMenuMove2>();
-                back.creditsScreen = screen;
-                back.mainMenuScreen = main;
-            }
-            else
-            {
-                var back = screen.AddComponent<menuMove2>();
-                back.creditsScreen = screen;
-                back.mainMenuScreen = main;
-            }
+            dynamic back = touch ? screen.AddComponent<androidMenuMove2>() : screen.AddComponent<menuMove2>();
+            back.creditsScreen = screen;
+            back.mainMenuScreen = main;
             screen.SetActive(false);
         }
 
-        if (touch)
-        {
-            var navigation = canvas.AddComponent<androidMenuNavigation>();
-            navigation.directionalLine = line;
-            navigation.creditsScreen = creditsScreen;
-            navigation.settingsScreen = settingsScreen;
-            navigation.mainMenuScreen = main;
-        }
-        else
-        {
-            var navigation = canvas.AddComponent<MenuNavigation>();
-            navigation.directionalLine = line;
-            navigation.creditsScreen = creditsScreen;
-            navigation.settingsScreen = settingsScreen;
-            navigation.mainMenuScreen = main;
-        }
+        dynamic navigation = touch ? canvas.AddComponent<androidMenuNavigation>() : canvas.AddComponent<MenuNavigation>();
+        navigation.directionalLine = line;
+        navigation.creditsScreen = creditsScreen;
+        navigation.settingsScreen = settingsScreen;
+        navigation.mainMenuScreen = main;
     }
 
     static void BuildGame(bool touch)

@@ -56,7 +56,7 @@ namespace UnityEngine
                 Send(call.behaviour, call.method);
             }
             foreach (var coroutine in coroutines.ToArray())
-                if (!coroutine.done && coroutine.frame != frameCount && IsReady(coroutine)) Advance(coroutine);
+                if (!coroutine.done && coroutine.frame != frameCount && coroutine.owner.gameObject.activeInHierarchy && IsReady(coroutine)) Advance(coroutine);
             ForEachStarted("LateUpdate");
             Input.Clear();
             foreach (var item in destroys.Where(d => d.at <= Time.time).ToArray())
