@@ -3,11 +3,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    // Only handed on: pixels are never read.
     public class Texture2D : Object
     {
-        public int width { get; }
-        public int height { get; }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class Sprite : Object
