@@ -126,7 +126,13 @@ namespace UnityEngine
         {
             if (gameObject.activeInHierarchy == wasActive) return;
             if (wasActive) coroutines.RemoveAll(c => !c.owner.gameObject.activeInHierarchy);
-            else foreach (var behaviour in ActiveBehaviours().Where(b => IsInside(b.transform, gameObject.transform))) Enable(behaviour);
+            else EnableInside(gameObject);
+        }
+
+        // Awake and OnEnable for the active scripts of an object and its children.
+        static void EnableInside(GameObject gameObject)
+        {
+            foreach (var behaviour in ActiveBehaviours().Where(b => IsInside(b.transform, gameObject.transform))) Enable(behaviour);
         }
 
         static bool IsInside(Transform t, Transform ancestor) => t == ancestor || (t.parent != null && IsInside(t.parent, ancestor));
@@ -176,8 +182,7 @@ namespace UnityEngine
                 if (pair.Key is Component source && !(source is Transform)) CopyFields(source, (Component)pair.Value, map);
             clone.transform.position = position;
             clone.transform.rotation = rotation;
-            if (!loading && clone.inScene && clone.activeInHierarchy)
-                foreach (var behaviour in ActiveBehaviours().Where(b => IsInside(b.transform, clone.transform))) Enable(behaviour);
+            if (!loading && clone.inScene && clone.activeInHierarchy) EnableInside(clone);
             return clone;
         }
 
