@@ -115,8 +115,9 @@ public static class Scenes
         var enemy = Prefab("Enemy", EnemyLayer, "enemy");
         Sprite(enemy);
         enemy.AddComponent<Collider2D>();
-        // playerLayer stays Nothing: IsEnemyAt looks half a cell up and right, which on the player's layer blocks three sides of it.
-        enemy.AddComponent<EnemyMovementUtility>().wallLayer = 1 << WallLayer;
+        var enemyMovement = enemy.AddComponent<EnemyMovementUtility>();
+        enemyMovement.wallLayer = 1 << WallLayer;
+        enemyMovement.playerLayer = 1 << PlayerLayer;
         var enemyAttack = enemy.AddComponent<EnemyAttackUtility>();
         enemyAttack.circleRenderer = enemy.AddComponent<LineRenderer>();
         enemyAttack.playerLayer = 1 << PlayerLayer;

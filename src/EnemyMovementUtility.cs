@@ -208,9 +208,7 @@ public class EnemyMovementUtility : MonoBehaviour
 
     bool IsEnemyAt(Vector2Int gridPosition)
     {
-        // Checked half a cell up and right of the cell centre, unlike IsWallAt, which checks the
-        // centre itself.
-        Vector3 worldPosition = GridToWorldPosition(gridPosition) + new Vector3(cellSize / 2, cellSize / 2, 0);
+        Vector3 worldPosition = GridToWorldPosition(gridPosition);
         Collider2D collider = Physics2D.OverlapCircle(worldPosition, cellSize / 2, playerLayer);
         return collider != null;
     }

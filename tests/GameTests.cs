@@ -81,21 +81,21 @@ public class GameTests : Play
     public void EnemyStepsUpHitsOnceAndBacksOff()
     {
         Game();
-        var enemy = Spawn("enemyPrefab", 3, 0);
+        var enemy = Spawn("enemyPrefab", -3, 0);
         float start = Timer.timeRemaining, farthest = 0;
-        for (int i = 0; i < 300 && enemy.transform.position.x > 1; i++)
+        for (int i = 0; i < 300 && enemy.transform.position.x < -1; i++)
         {
             Run("wait 0.0167");
             Assert.Equal(0f, enemy.transform.position.y);
         }
-        Assert.Equal(1f, enemy.transform.position.x);
+        Assert.Equal(-1f, enemy.transform.position.x);
         for (int i = 0; i < 240; i++)
         {
             Run("wait 0.0167");
-            farthest = System.Math.Max(farthest, enemy.transform.position.x);
+            farthest = System.Math.Min(farthest, enemy.transform.position.x);
         }
         Assert.InRange(start - Timer.timeRemaining, 300f, 310f);
-        Assert.InRange(farthest, 3f, 6f);
+        Assert.InRange(farthest, -6f, -3f);
     }
 
     [Fact]
