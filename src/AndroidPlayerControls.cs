@@ -24,7 +24,7 @@ public class AndroidPlayerControls : PlayerControls
             else if (touch.phase == TouchPhase.Moved)
             {
                 // Calculate the swipe distance from the start position
-                if (Vector2.Distance(touch.position, touchStartPos) > swipeThreshold)
+                if (touchStartPos != Vector2.zero && Vector2.Distance(touch.position, touchStartPos) > swipeThreshold)
                 {
                     // Determine the swipe direction
                     Vector2 swipeDelta = touch.position - touchStartPos;
@@ -36,7 +36,7 @@ public class AndroidPlayerControls : PlayerControls
                     }
 
                     // Reset the start position for the next move
-                    touchStartPos = Vector2.zero; // This prevents further currentction swipes
+                    touchStartPos = Vector2.zero; // This prevents further swipes in the same touch
                 }
             }
             else if (touch.phase == TouchPhase.Ended)

@@ -104,7 +104,7 @@ public class EnemyAttackUtility : MonoBehaviour
             if (hitPlayer.CompareTag("Player"))
             {
                 // Get the CountdownTimer script from the 'timer' GameObject
-                CountdownTimer playerTimer = GameObject.Find("timer").GetComponent<CountdownTimer>();
+                CountdownTimer playerTimer = GameObject.Find("timer")?.GetComponent<CountdownTimer>();
 
                 // Check if the player is invincible
                 if (playerTimer != null)

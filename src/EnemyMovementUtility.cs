@@ -176,7 +176,14 @@ public class EnemyMovementUtility : MonoBehaviour
 
         yield return new WaitForSeconds(attackDelay);
 
-        Vector2Int playerPosition = WorldToGridPosition(GameObject.FindGameObjectWithTag("Player").transform.position);
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        // With the player gone there is nothing to back away from, so the enemy acts again.
+        if (player == null)
+        {
+            isAttacking = false;
+            yield break;
+        }
+        Vector2Int playerPosition = WorldToGridPosition(player.transform.position);
 
         // Backs away along the axis it approached on, read again after attackDelay because the
         // player may have moved.

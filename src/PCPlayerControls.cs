@@ -86,7 +86,7 @@ public class PCPlayerControls : PlayerControls
 
     /// <summary>
     /// Accepts arrow-key names or a single character that parses as a KeyCode; for example, "c"
-    /// becomes C.
+    /// becomes C and "1" becomes Alpha1.
     /// </summary>
     private bool CheckInput(string inputBinding)
     {
@@ -97,7 +97,7 @@ public class PCPlayerControls : PlayerControls
         if (inputBinding == "right" && Input.GetKeyDown(KeyCode.RightArrow)) return true;
 
         // Check for standard alphanumeric keys
-        if (inputBinding.Length == 1 && System.Enum.TryParse(inputBinding.ToUpper(), out KeyCode key))
+        if (inputBinding.Length == 1 && System.Enum.TryParse((char.IsDigit(inputBinding[0]) ? "Alpha" : "") + inputBinding.ToUpper(), out KeyCode key))
         {
             return Input.GetKeyDown(key);
         }

@@ -122,14 +122,13 @@ public class RoomGenerator : MonoBehaviour
 
         // Calculate the maximum number of enemies based on the room size
         float roomArea = roomWidth * roomHeight;
-        // This is the largest range value, so a room of that size would get the full four; real
-        // rooms always get fewer.
+        // This is the largest range value, so a room of that size would get the full four.
         float minRoomArea = maxRoomWidth * maxRoomHeight;
         // For example, a 10 by 10 room with the defaults gives 4 times 100 over 400, which is 1.
         int enemiesForSpecificRoom = Mathf.CeilToInt(maxEnemies * (roomArea / minRoomArea));
 
         // Spawn a random number of enemies within the calculated limits
-        int enemiesToSpawn = Random.Range(0, enemiesForSpecificRoom);
+        int enemiesToSpawn = Random.Range(0, enemiesForSpecificRoom + 1);
 
         for (int i = 0; i < enemiesToSpawn; i++)
         {

@@ -98,10 +98,10 @@ public class TitleChanger : MonoBehaviour
             repeatedSequence.AddRange(sampleSequence);
         }
 
-        // Check if the first elements of inputBuffer match the repeated sequence
+        // Check the buffer from its oldest input, so the sequence matches in the order it is pressed
         for (int i = 0; i < totalSequenceLength; i++)
         {
-            if (inputBuffer[i] != repeatedSequence[i])
+            if (inputBuffer[totalSequenceLength - 1 - i] != repeatedSequence[i])
             {
                 return false; // If any input doesn't match, return false
             }

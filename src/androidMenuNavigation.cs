@@ -59,9 +59,8 @@ public class androidMenuNavigation : MonoBehaviour
                 {
                     ExecuteAction();
                 }
-                // Set on every ended touch, including swipes, so a tap soon after a swipe counts
-                // as a double tap.
-                lastTapTime = Time.time;
+                // Set only by taps, so a tap soon after a swipe runs the option.
+                if (Vector2.Distance(touch.position, startTouchPosition) <= tapThreshold) lastTapTime = Time.time;
             }
         }
     }

@@ -28,7 +28,7 @@ public class GameTests : Play
         Game(touch: true);
         Run("touch Began 100 100", "touch Moved 100 160", "touch Ended 100 160", "wait 0.5");
         Assert.Equal(new Vector3(0, 1, 0), Player.transform.position);
-        Run("touch Began 100 100", "touch Moved 40 110", "touch Ended 40 110", "wait 0.5");
+        Run("touch Began 100 100", "touch Moved 40 110", "wait 0.5", "touch Moved 30 110", "touch Ended 30 110", "wait 0.5");
         Assert.Equal(new Vector3(-1, 1, 0), Player.transform.position);
     }
 
@@ -170,7 +170,17 @@ public class GameTests : Play
             Assert.Contains(new Vector3(gapX + dx, bottom - 1, 0), doors);
             Assert.Contains(new Vector3(gapX + dx, top + 1, 0), doors);
         }
-        Assert.InRange(GameObject.FindGameObjectsWithTag("enemy").Length, 0, Mathf.CeilToInt(4f * width * height / 400) - 1);
+        Assert.InRange(GameObject.FindGameObjectsWithTag("enemy").Length, 0, Mathf.CeilToInt(4f * width * height / 400));
+        // 19 by 19 rooms have a limit of 4, which some of them reach.
+        var rooms = Enumerable.Range(1, 10).Select(i =>
+        {
+            var generator = Object.Instantiate(Object.FindObjectOfType<RoomManager>().specificPrefab, new Vector3(100 * i, 0, 0), Quaternion.identity).GetComponent<RoomGenerator>();
+            generator.minRoomWidth = generator.minRoomHeight = 19;
+            return generator.transform;
+        }).ToList();
+        Run("wait 0.05");
+        var enemies = rooms.Select(r => Enumerable.Range(0, r.childCount).Count(i => r.GetChild(i).CompareTag("enemy"))).ToList();
+        Assert.Equal(4, enemies.Max());
     }
 
     [Fact]

@@ -74,7 +74,7 @@ public class MenuTests : Play
     public void TitleCodeTakesTwentyPressesInARow()
     {
         Menu();
-        string[] code = { "key UpArrow", "key RightArrow", "key DownArrow", "key LeftArrow" };
+        string[] code = { "key LeftArrow", "key DownArrow", "key RightArrow", "key UpArrow" };
         for (int i = 0; i < 19; i++) Run(code[i % 4]);
         Run("key RightArrow");
         Assert.Contains("Title: GRID", Program.Show());
