@@ -4,10 +4,10 @@ using TMPro;
 public class scorefinder : MonoBehaviour
 {
     public TextMeshPro TextMeshPro;
-    string key1 = "rooms";
-    string key2 = "kill";
-    string key3 = "rooms-high";
-    string key4 = "kill-high";
+    string roomsKey = "rooms";
+    string killKey = "kill";
+    string roomsHighKey = "rooms-high";
+    string killHighKey = "kill-high";
 
     /// <summary>
     /// Runs once when this scene loads. It updates the stored highs from this run's counts, shows
@@ -15,28 +15,28 @@ public class scorefinder : MonoBehaviour
     /// </summary>
     void Start()
     {
-        int rooms = PlayerPrefs.GetInt(key1, 0);
-        int kills = PlayerPrefs.GetInt(key2, 0);
+        int rooms = PlayerPrefs.GetInt(roomsKey, 0);
+        int kills = PlayerPrefs.GetInt(killKey, 0);
 
-        int highRooms = PlayerPrefs.GetInt(key3, 0);
-        int highKills = PlayerPrefs.GetInt(key4, 0);
+        int highRooms = PlayerPrefs.GetInt(roomsHighKey, 0);
+        int highKills = PlayerPrefs.GetInt(killHighKey, 0);
 
         if (rooms > highRooms)
         {
-            PlayerPrefs.SetInt(key3, rooms);
+            PlayerPrefs.SetInt(roomsHighKey, rooms);
         }
         if (kills > highKills)
         {
-            PlayerPrefs.SetInt(key4, kills);
+            PlayerPrefs.SetInt(killHighKey, kills);
         }
         // Read again so the text shows the high that was just raised.
-        highRooms = PlayerPrefs.GetInt(key3, 0);
-        highKills = PlayerPrefs.GetInt(key4, 0);
+        highRooms = PlayerPrefs.GetInt(roomsHighKey, 0);
+        highKills = PlayerPrefs.GetInt(killHighKey, 0);
 
         // Show the current and the high values of "rooms" and "kill"
         TextMeshPro.text = $"rooms: {rooms} --- kills: {kills}\nrooms-high: {highRooms} --- kills-high: {highKills}";
         // Set "rooms" and "kill" back to 0
-        PlayerPrefs.SetInt(key1, 0);
-        PlayerPrefs.SetInt(key2, 0);
+        PlayerPrefs.SetInt(roomsKey, 0);
+        PlayerPrefs.SetInt(killKey, 0);
     }
 }
