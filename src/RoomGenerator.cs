@@ -41,10 +41,9 @@ public class RoomGenerator : MonoBehaviour
         {
             for (int y = 0; y < roomHeight; y++)
             {
-                Vector2Int worldPos = new Vector2Int(x, y);
                 // Offsets each cell by the centre so the room is laid out around this object's
                 // position.
-                Vector3 position = new Vector3(worldPos.x - center.x, worldPos.y - center.y, 0) + transform.position;
+                Vector3 position = new Vector3(x - center.x, y - center.y, 0) + transform.position;
 
                 // Only place walls on the edges of the room and avoid door areas
                 if (IsWallPosition(x, y) && !IsDoorPosition(x, y))
@@ -123,9 +122,9 @@ public class RoomGenerator : MonoBehaviour
         // Calculate the maximum number of enemies based on the room size
         float roomArea = roomWidth * roomHeight;
         // This is the largest range value, so a room of that size would get the full four.
-        float minRoomArea = maxRoomWidth * maxRoomHeight;
+        float maxRoomArea = maxRoomWidth * maxRoomHeight;
         // For example, a 10 by 10 room with the defaults gives 4 times 100 over 400, which is 1.
-        int enemiesForSpecificRoom = Mathf.CeilToInt(maxEnemies * (roomArea / minRoomArea));
+        int enemiesForSpecificRoom = Mathf.CeilToInt(maxEnemies * (roomArea / maxRoomArea));
 
         // Spawn a random number of enemies within the calculated limits
         int enemiesToSpawn = Random.Range(0, enemiesForSpecificRoom + 1);
