@@ -95,10 +95,10 @@ public abstract class PlayerAttackUtility : MonoBehaviour
             {
                 Debug.Log("Enemy detected within radius!");
 
-                Kill playerState = obj.GetComponent<Kill>();
-                if (playerState != null)
+                Kill enemyKill = obj.GetComponent<Kill>();
+                if (enemyKill != null)
                 {
-                    playerState.TriggerKill();
+                    enemyKill.TriggerKill();
                 }
             }
         }
