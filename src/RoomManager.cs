@@ -159,9 +159,8 @@ public class RoomManager : MonoBehaviour
             }
 
             // Calculate the center based on bottomwall and leftwall children counts
-            GameObject endroomPrefab = endroom;
-            Transform bottomWallTransform = endroomPrefab.transform.Find("bottomwall");
-            Transform leftWallTransform = endroomPrefab.transform.Find("leftwall");
+            Transform bottomWallTransform = endroom.transform.Find("bottomwall");
+            Transform leftWallTransform = endroom.transform.Find("leftwall");
             int bottomWallCount = bottomWallTransform != null ? bottomWallTransform.childCount : 0;
             int leftWallCount = leftWallTransform != null ? leftWallTransform.childCount : 0;
             float centerX = bottomWallCount / 2f;
@@ -172,7 +171,7 @@ public class RoomManager : MonoBehaviour
             Vector3 spawnPosition = new Vector3((int)(playerPosition.x - centerX), (int)(playerPosition.y - centerY), 0f); // Cast to integers
 
             // Instantiate the endRoom prefab at the calculated position
-            GameObject newChildObject = Instantiate(endroomPrefab, spawnPosition, Quaternion.identity);
+            GameObject newChildObject = Instantiate(endroom, spawnPosition, Quaternion.identity);
             newChildObject.transform.SetParent(transform);
             newChildObject.name = "RoomPrefab";
         }
