@@ -127,7 +127,7 @@ public class EnemyMovementUtility : MonoBehaviour
 
     Vector2Int FindPositionAdjacentToPlayer(Vector2Int playerPosition)
     {
-        List<Vector2Int> directions = new List<Vector2Int>
+        List<Vector2Int> adjacentPositions = new List<Vector2Int>
         {
             playerPosition + Vector2Int.up,
             playerPosition + Vector2Int.down,
@@ -135,7 +135,7 @@ public class EnemyMovementUtility : MonoBehaviour
             playerPosition + Vector2Int.right
         };
 
-        foreach (Vector2Int position in directions)
+        foreach (Vector2Int position in adjacentPositions)
         {
             if (CanMoveToPosition(position) && IsDirectlyAdjacentToPlayer(position))
             {
@@ -213,7 +213,7 @@ public class EnemyMovementUtility : MonoBehaviour
         return collider != null;
     }
 
-    bool IsEnemyAt(Vector2Int gridPosition)
+    bool IsPlayerAt(Vector2Int gridPosition)
     {
         Vector3 worldPosition = GridToWorldPosition(gridPosition);
         Collider2D collider = Physics2D.OverlapCircle(worldPosition, cellSize / 2, playerLayer);
@@ -222,7 +222,7 @@ public class EnemyMovementUtility : MonoBehaviour
 
     bool CanMoveToPosition(Vector2Int gridPosition)
     {
-        return !IsWallAt(gridPosition) && !IsEnemyAt(gridPosition);
+        return !IsWallAt(gridPosition) && !IsPlayerAt(gridPosition);
     }
 
     bool IsDirectlyAdjacentToPlayer(Vector2Int playerPosition)
