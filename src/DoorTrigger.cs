@@ -6,13 +6,13 @@ public class DoorTrigger : MonoBehaviour
     public int chanceToSpawn = 10;
     public float actionDelay = 0f; // Optional delay before switching
 
-    private int percent;
+    private int roll;
 
     private void Start()
     {
         // Rolls once per door when it spawns; with the default of 10 there is a one in ten chance
         // of getting 1.
-        percent = Random.Range(1, chanceToSpawn + 1);
+        roll = Random.Range(1, chanceToSpawn + 1);
     }
 
 
@@ -44,7 +44,7 @@ public class DoorTrigger : MonoBehaviour
         if (roomManager != null && countdownTimer != null && countdownTimer.timeRemaining > 0f )
         {
             // A roll of 1 picks the ordinary room change; anything else picks the random one.
-            if (percent == 1)
+            if (roll == 1)
             {
             roomManager.PerformRoomChange();
             }
