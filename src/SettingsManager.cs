@@ -45,7 +45,7 @@ public class SettingsManager : MonoBehaviour
         inputFieldCode.onValueChanged.AddListener(text => OnInputFieldChanged(inputFieldCode, text, "code"));
     }
 
-    void OnInputFieldChanged(TMP_InputField inputField, string text, string type)
+    void OnInputFieldChanged(TMP_InputField inputField, string text, string key)
     {
         bool isMatch = false;
 
@@ -61,7 +61,7 @@ public class SettingsManager : MonoBehaviour
         }
 
         // Limit text to one character if it doesn't match
-        if (!isMatch && text.Length > 0 && type != "code")
+        if (!isMatch && text.Length > 0 && key != "code")
         {
             text = text.Substring(0, 1);
         }
@@ -70,7 +70,7 @@ public class SettingsManager : MonoBehaviour
         // is a prefix of nothing or one character, so it stops.
         inputField.text = text;
         // Stored without Save, so it depends on PlayerPrefs being written later.
-        PlayerPrefs.SetString(type, text);
+        PlayerPrefs.SetString(key, text);
     }
 
     void SetDefault(string key, string defaultValue)
