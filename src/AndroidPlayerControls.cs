@@ -8,7 +8,7 @@ public class AndroidPlayerControls : PlayerControls
     /// </summary>
     private const float swipeThreshold = 10f; // Minimum swipe distance to move
 
-    private const float tapThreshold = 10f; // Minimum distance to register a tap (inactive swipe)
+    private const float tapThreshold = 10f; // Maximum distance to register a tap (inactive swipe)
  
     protected override void HandleInput()
     {
