@@ -49,18 +49,19 @@ public class androidMenuNavigation : MonoBehaviour
             Touch touch = Input.GetTouch(0);
             if (touch.phase == TouchPhase.Ended)
             {
+                bool isTap = Vector2.Distance(touch.position, startTouchPosition) <= tapThreshold;
                 // A double tap counts only when the second touch also stays within tapThreshold
                 // pixels of its start.
-                if (Time.time - lastTapTime <= doubleTapDelay && Vector2.Distance(touch.position, startTouchPosition) <= tapThreshold)
+                if (Time.time - lastTapTime <= doubleTapDelay && isTap)
                 {
                     GoBack();
                 }
-                else if (Vector2.Distance(touch.position, startTouchPosition) <= tapThreshold)
+                else if (isTap)
                 {
                     ExecuteAction();
                 }
                 // Set only by taps, so a tap soon after a swipe runs the option.
-                if (Vector2.Distance(touch.position, startTouchPosition) <= tapThreshold) lastTapTime = Time.time;
+                if (isTap) lastTapTime = Time.time;
             }
         }
     }
